@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Return : MonoBehaviour {
+
+    public void ReturnToMainMenu()
+    {
+        Application.LoadLevel("mainMenu");
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class destroySelf : MonoBehaviour {
+
+    void DestroySelf()
+    {
+
+        Destroy(this.gameObject); 
+    }
+
+
+}
