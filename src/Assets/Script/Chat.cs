@@ -30,5 +30,6 @@ public class Chat : MonoBehaviour {
     }
     public void ScrollChat()
     {
+        allMessages.transform.localPosition = Vector3.up * chatScroll.value * (chatList.Count - 1) * Screen.height / 4;
     }
 }
