@@ -193,6 +193,17 @@ public class GameTests
     }
 
     [Fact]
+    public void AnAttackOnSeveralShieldedRoutersStillRevealsAHacker()
+    {
+        Play("Easy");
+        Do("click " + Target.name);
+        Company.PlaceDefense((RectTransform)Hackers.routerAttackSequence[3].transform);
+        WaitForAttack();
+        Do("wait 2.3");
+        Assert.True(Company.transform.parent.FindChild("Hacker1"));
+    }
+
+    [Fact]
     public void PopUpPausesTheGameAndResumesOrLeavesForTheMenu()
     {
         Play("Easy");

@@ -99,7 +99,7 @@ public class HackersController : MonoBehaviour {
 
     public void RevealHacker()
     {
-        if(company.hackingPoints == company.dificultLevel){ 
+        if(company.hackingPoints >= company.dificultLevel){ 
             company.hackingPoints = 0;
             Debug.Log(company.routerLevel);
             GameObject hacker = (GameObject)Instantiate(hackersPrefabs[hackerIndex]);
