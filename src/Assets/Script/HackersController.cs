@@ -64,18 +64,18 @@ public class HackersController : MonoBehaviour {
         for (int i = company.maxLevel; i >= company.routerLevel; i--)
         {
             GameObject [] currentLevel = GameObject.FindGameObjectsWithTag("Level"+i.ToString("00"));
-            int c = UnityEngine.Random.Range(0, currentLevel.Length);
-            routerAttackSequence.Add(currentLevel[c]);
+            int randomRouter = UnityEngine.Random.Range(0, currentLevel.Length);
+            routerAttackSequence.Add(currentLevel[randomRouter]);
         }
         SendWarning();
     }
 
     private void SendWarning()
     {
-        string Warning = routerAttackSequence[routerAttackSequence.Count - 1].GetComponentInChildren<Text>().text;
+        string routerName = routerAttackSequence[routerAttackSequence.Count - 1].GetComponentInChildren<Text>().text;
 
-        char[] chars = Warning.ToCharArray();
-        int x = UnityEngine.Random.Range(0, hackerAvatar.Count - 1);
+        char[] chars = routerName.ToCharArray();
+        int randomAvatar = UnityEngine.Random.Range(0, hackerAvatar.Count - 1);
 
         if (company.routerLevel == 5)
         {
@@ -89,7 +89,7 @@ public class HackersController : MonoBehaviour {
              chars[i] = chars[randomIndex];
              chars[randomIndex] = temp;
         }
-        chat.NextMessage(hackerAvatar[x], ChooseMessage(chars));
+        chat.NextMessage(hackerAvatar[randomAvatar], ChooseMessage(chars));
     }
 
     private void BeginHackerAttack()
