@@ -20,32 +20,32 @@ public class Routers : MonoBehaviour {
 
    public string  ChooseServerName()
     {
-        bool flag = false;
-        int x = 10000; 
-        while (!flag)
+        bool nameIsFree = false;
+        int nameIndex = 10000; 
+        while (!nameIsFree)
         {
-            x = UnityEngine.Random.Range(0, serverNames.Length - 1);
+            nameIndex = UnityEngine.Random.Range(0, serverNames.Length - 1);
 
             if (usedNames.Count > 0)
             {
                 foreach(int n in usedNames)
                 { 
-                    if (x != n){
-                    flag = true;
+                    if (nameIndex != n){
+                    nameIsFree = true;
                     }else
                     {
-                        flag = false;
+                        nameIsFree = false;
                         break;
                     }
                 }
             }else
             {
-                usedNames.Add(x);
-                flag = true;
+                usedNames.Add(nameIndex);
+                nameIsFree = true;
             }
         }
-        usedNames.Add(x);
-        return serverNames[x];
+        usedNames.Add(nameIndex);
+        return serverNames[nameIndex];
     }
 
     void NameList()
