@@ -68,7 +68,7 @@ public class CompanyController : MonoBehaviour {
                 {
                     UpdateShieldCount(-1);
                     GameObject newShield = (GameObject)Instantiate(shield, router.transform.position, Quaternion.identity);
-                    iTween.PunchScale(newShield, new Vector3(1, 1, 1), 1f);
+                    iTween.PunchScale(newShield, Vector3.one, 1f);
                     newShield.name = "Shield";
                     newShield.GetComponent<RectTransform>().SetParent(router);
                     newShield.transform.localPosition += new Vector3(40, 40, 0);
@@ -88,8 +88,8 @@ public class CompanyController : MonoBehaviour {
     private void DestroyShields()
 
     {
-        GameObject [] allShileds = GameObject.FindGameObjectsWithTag("Shield");
-        foreach (GameObject shield in allShileds)
+        GameObject [] allShields = GameObject.FindGameObjectsWithTag("Shield");
+        foreach (GameObject shield in allShields)
         {
             Destroy(shield);
         }
@@ -134,7 +134,7 @@ public class CompanyController : MonoBehaviour {
                 goArray = GameObject.FindGameObjectsWithTag("Level" + i.ToString("00"));
                  foreach (GameObject go in goArray)
                  {
-                     go.GetComponent<Button>().enabled = false; ;
+                     go.GetComponent<Button>().enabled = false;
                  }
             }
             iTween.MoveBy(routers, Vector3.up * -Screen.height / 4, 1);
@@ -188,9 +188,7 @@ public class CompanyController : MonoBehaviour {
             {
                 if (tr.tag != "Level" + routerLevel.ToString("00"))
                 {
-                    {
-                        tr.GetComponent<Image>().sprite = whiteServer;
-                    }
+                    tr.GetComponent<Image>().sprite = whiteServer;
                 }else
                     tr.GetComponent<Image>().sprite = greenServer; 
             }
@@ -208,9 +206,7 @@ public class CompanyController : MonoBehaviour {
         {
             if (tr.tag != "Level" + routerLevel.ToString("00"))
             {
-                {
-                    tr.GetComponent<Image>().sprite = whiteServer;
-                }
+                tr.GetComponent<Image>().sprite = whiteServer;
             }
         }
     }
